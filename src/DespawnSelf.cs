@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class DespawnSelf : MonoBehaviour
+{
+	private void Despawn()
+	{
+		SmartPool.Despawn(gameObject);
+	}
+}
