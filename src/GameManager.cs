@@ -339,7 +339,7 @@ public class GameManager : MonoBehaviour
 	{
 		pause = true;
 		Time.timeScale = 0;
-		if(currentLevel < Config.defaultMaxLevel)
+		if(currentLevel < Config.defaultMaxLevel - 1)
 		{
 			DataManager.Instance.currentLevel = currentLevel + 1;
 			if(currentLevel + 1 > levelUnlocked)
@@ -358,7 +358,7 @@ public class GameManager : MonoBehaviour
 	
 	public void ShowGiftPanel()
 	{
-		
+		gameUI.GiftEvent();
 	}
 	
 	public void OkShowReward()

@@ -156,6 +156,6 @@ public class GameUI : MonoBehaviour
 
     public void GiftEvent()
     {
-
+        giftPanel.SetActive(true);
     }
 }

@@ -159,6 +159,7 @@ public class SelectPlantUI : MonoBehaviour
     {
         DataManager.Instance.SelectPlantDone(plantSelect);
         AudioManager.Instance.PlaySoundEffect(epicActionSFX);
+        versusFX.SetActive(true);
     }
 
     void SelectPlant(int index)

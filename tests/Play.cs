@@ -1,0 +1,59 @@
+// Test helpers: the example's scenes on the engine stand-in, run as a player would run them.
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public static class Play
+{
+    public static int Scene { get { return SceneManager.GetActiveScene().buildIndex; } }
+
+    public static T Get<T>(object target, string field) { return Scenes.Get<T>(target, field); }
+
+    public static T Find<T>() where T : Object { return Object.FindObjectOfType<T>(); }
+
+    /// <summary>Boots at scene 0, then opens scene and lets its scripts start.</summary>
+    public static void Open(int scene)
+    {
+        Scenes.Boot();
+        Engine.LoadScene(scene);
+        Engine.Tick(0.02f);
+    }
+
+    /// <summary>The level with these picks; zombies come only from the test, unless waves is set.</summary>
+    public static GameManager Level(int level = 0, bool waves = false, int[] picks = null)
+    {
+        Scenes.Boot();
+        DataManager.Instance.currentLevel = level;
+        DataManager.Instance.plantIndex = picks ?? new[] { 0, 1, 2, 3, 4 };
+        Engine.LoadScene(4);
+        if (!waves) Scenes.Set(Find<ObjectSpawn>(), "delaySpawnFirstTime", 100000);
+        Engine.Tick(0.02f);
+        return GameManager.Instance;
+    }
+
+    public static int Rice { get { return int.Parse(Get<UnityEngine.UI.Text>(Find<GameUI>(), "riceFlowerText").text); } }
+
+    public static Dictionary<int, GameObject> Planted { get { return Get<Dictionary<int, GameObject>>(GameManager.Instance, "planted"); } }
+
+    /// <summary>Drags seed slot onto the cell's centre; gives the plant there, if any.</summary>
+    public static GameObject Plant(int slot, int column, int row)
+    {
+        Input.mousePosition = new Vector3(column + 0.5f, row + 0.5f, 0);
+        GameManager.Instance.SelectPlant(slot);
+        GameManager.Instance.DragPreview();
+        GameManager.Instance.DeselectPlant();
+        Engine.Tick(0.02f);
+        return Planted.TryGetValue(row * 9 + column, out GameObject plant) ? plant : null;
+    }
+
+    /// <summary>A zombie from a prefab, at column x of row, as ObjectSpawn brings it.</summary>
+    public static GameObject Zombie(GameObject prefab, float x, int row)
+    {
+        return SmartPool.Spawn(prefab, new Vector3(x, row + 0.5f, 0), Quaternion.identity);
+    }
+
+    public static int Health(GameObject go) { return Get<int>(go.GetComponent<HealthManager>(), "currentHealth"); }
+}
