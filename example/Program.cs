@@ -37,7 +37,7 @@ public static class Program
         SelectPlantUI plantUI = UnityEngine.Object.FindObjectOfType<SelectPlantUI>();
         for (int i = 0; i < 5; i++) plantUI.transform.GetChild(0).GetChild(i).GetComponent<Button>().onClick.Invoke();
         Console.WriteLine("  picked five; tap play");
-        plantUI.transform.GetChild(4).GetComponent<Button>().onClick.Invoke();
+        Scenes.Get<GameObject>(plantUI, "playButton").GetComponent<Button>().onClick.Invoke();
         Console.WriteLine("  picks handed on: " + string.Join(", ", DataManager.Instance.plantIndex.Select(p => Scenes.Plants.plant[p].prefab.name)));
         RunUntil(() => Scene() == 4, 5);
 

@@ -14,10 +14,12 @@ public static class Play
 
     public static T Find<T>() where T : Object { return Object.FindObjectOfType<T>(); }
 
-    /// <summary>Boots at scene 0, then opens scene and lets its scripts start.</summary>
-    public static void Open(int scene)
+    /// <summary>Boots at scene 0, runs before (saved progress, say), then opens scene and lets its
+    /// scripts start.</summary>
+    public static void Open(int scene, System.Action before = null)
     {
         Scenes.Boot();
+        before?.Invoke();
         Engine.LoadScene(scene);
         Engine.Tick(0.02f);
     }
