@@ -95,6 +95,11 @@ public static class Program
         GameManager manager = GameManager.Instance;
         GameUI ui = UnityEngine.Object.FindObjectOfType<GameUI>();
         Text rice = Scenes.Get<Text>(ui, "riceFlowerText");
+        GameObject gift = Scenes.Get<GameObject>(manager, "btnGift");
+        Console.WriteLine($"  rice {rice.text}, gift button {(gift.activeSelf ? "shown" : "hidden")}; tap gift, OK, watch the video");
+        manager.ShowGiftPanel();
+        manager.OkShowReward();
+        Console.WriteLine($"  rice {rice.text}, gift button {(gift.activeSelf ? "shown" : "hidden")}");
         int[] picks = DataManager.Instance.plantIndex;
         float time = 0;
         while (Time.timeScale > 0)

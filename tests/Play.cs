@@ -25,9 +25,10 @@ public static class Play
     }
 
     /// <summary>The level with these picks; zombies come only from the test, unless waves is set.</summary>
-    public static GameManager Level(int level = 0, bool waves = false, int[] picks = null)
+    public static GameManager Level(int level = 0, bool waves = false, int[] picks = null, System.Action before = null)
     {
         Scenes.Boot();
+        before?.Invoke();
         DataManager.Instance.currentLevel = level;
         DataManager.Instance.plantIndex = picks ?? new[] { 0, 1, 2, 3, 4 };
         Engine.LoadScene(4);
