@@ -52,10 +52,15 @@ public static class Play
         return Planted.TryGetValue(row * 9 + column, out GameObject plant) ? plant : null;
     }
 
-    /// <summary>A zombie from a prefab, at column x of row, as ObjectSpawn brings it.</summary>
-    public static GameObject Zombie(GameObject prefab, float x, int row)
+    /// <summary>A zombie spawned in row's lane as ObjectSpawn spawns it, then moved on to x, out of
+    /// the LimitZone when x is on the lawn.</summary>
+    public static GameObject Zombie(float x, int row, GameObject prefab = null)
     {
-        return SmartPool.Spawn(prefab, new Vector3(x, row + 0.5f, 0), Quaternion.identity);
+        GameObject zombie = SmartPool.Spawn(prefab ?? Scenes.Zombie, new Vector3(Scenes.LaneX, row + 0.5f, 0), Quaternion.identity);
+        Engine.Tick(0.02f);
+        zombie.transform.position = new Vector3(x, row + 0.5f, 0);
+        Engine.Tick(0.02f);
+        return zombie;
     }
 
     public static int Health(GameObject go) { return Get<int>(go.GetComponent<HealthManager>(), "currentHealth"); }
