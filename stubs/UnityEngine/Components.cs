@@ -84,7 +84,7 @@ namespace UnityEngine
             else if (!value && current == name) current = null;
         }
 
-        public bool GetBool(string name) { return bools.TryGetValue(name, out bool b) && b; }
+        private bool GetBool(string name) { return bools.TryGetValue(name, out bool b) && b; }
 
         public void SetInteger(string name, int value) { integers[name] = value; }
 
