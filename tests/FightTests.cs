@@ -189,6 +189,10 @@ public class FightTests
         Assert.Equal(0, Play.Health(zombie));
         Assert.Equal(0, Play.Health(near));
         Assert.Equal(100, Play.Health(far));
+        Engine.Run(0.6f);
+        Assert.False(zombie.activeSelf);
+        Assert.False(near.activeSelf);
+        Assert.Equal(-2, Counted);
     }
 
     [Fact]
@@ -225,6 +229,9 @@ public class FightTests
         Assert.Equal(100, Play.Health(other));
         Engine.Run(1);
         Assert.False(pumkin.activeSelf);
+        Assert.False(first.activeSelf);
+        Assert.False(second.activeSelf);
+        Assert.Equal(-2, Counted);
     }
 
     [Fact]

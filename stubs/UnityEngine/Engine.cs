@@ -152,9 +152,15 @@ namespace UnityEngine
             }
             foreach ((Collider2D a, Collider2D b) in now.Keys.Where(k => !before.ContainsKey(k)))
             {
-                if (a.gameObject.activeInHierarchy) a.gameObject.SendMessage("OnTriggerEnter2D", b);
-                if (b.gameObject.activeInHierarchy) b.gameObject.SendMessage("OnTriggerEnter2D", a);
+                if (Live(a, b)) a.gameObject.SendMessage("OnTriggerEnter2D", b);
+                if (Live(a, b)) b.gameObject.SendMessage("OnTriggerEnter2D", a);
             }
+        }
+
+        // An enter message goes only while both colliders of the pair are still on and active.
+        private static bool Live(Collider2D a, Collider2D b)
+        {
+            return a.enabled && b.enabled && a.gameObject.activeInHierarchy && b.gameObject.activeInHierarchy;
         }
 
         private static bool Overlap(Bounds a, Bounds b)
