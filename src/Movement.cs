@@ -35,6 +35,7 @@ public class Movement : MonoBehaviour
     private void OnEnable()
     {
         isSlowing = false;
+        movementSpeedReduced = 0;
         currentMovementSpeed = 0;
         spriteRenderer.color = currentColor;
     }

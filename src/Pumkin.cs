@@ -22,6 +22,14 @@ public class Pumkin : MonoBehaviour
         animator = GetComponent<Animator>();
     }
 
+    private void OnEnable()
+    {
+        // A pooled pumpkin comes back with the flag and smoke of its last run; its coroutine stopped
+        // with it.
+        isRun = false;
+        smokeFX.SetActive(false);
+    }
+
     IEnumerator Run()
     {
         isRun = true;

@@ -40,9 +40,9 @@ public class Singleton<T>: MonoBehaviour where T : MonoBehaviour
     }
 
     /// <summary>
-    /// Sets the per-type flag whenever any T is destroyed; from then on Instance returns null.
+    /// Sets the per-type flag when the application quits; from then on Instance returns null.
     /// </summary>
-    private void OnDestroy()
+    private void OnApplicationQuit()
     {
         applicationIsQuitting = true;
     }

@@ -56,7 +56,7 @@ public class ZombieController : MonoBehaviour
         // Saves the current layer and sets the layer from ignoreRaycast. OnTriggerExit2D restores
         // it when the zombie leaves the LimitZone trigger.
         zombieLayer = gameObject.layer;
-        gameObject.layer = ignoreRaycast;
+        gameObject.layer = (int)Mathf.Log(ignoreRaycast.value, 2);
         AnimatorSwitchState(false, true);
     }
 
@@ -119,7 +119,7 @@ public class ZombieController : MonoBehaviour
 
     void OnTriggerEnter2D(Collider2D collider)
     {
-        if(collider.tag == "Plant" && CheckPlantPosition(collider.gameObject) && currentState != State.Attack)
+        if(collider.tag == "Plant" && CheckPlantPosition(collider.gameObject) && currentState != State.Attack && currentState != State.Stun)
         {
             currentState = State.Attack;
             AnimatorSwitchState(true, false);

@@ -119,6 +119,13 @@ public class FightTests
         x = zombie.transform.position.x;
         Engine.Run(1);
         Assert.Equal(x - 0.4f, zombie.transform.position.x, 2);
+        Hit(zombie, e => { e.isSlowing = true; e.reducedPercent = 50; e.slowDuration = 2; });
+        zombie.GetComponent<HealthManager>().TakeDamage(100);
+        Engine.Run(0.6f);
+        Assert.Same(zombie, Play.Zombie(6, 2));
+        x = zombie.transform.position.x;
+        Engine.Run(1);
+        Assert.Equal(x - 0.4f, zombie.transform.position.x, 2);
     }
 
     [Fact]
@@ -232,6 +239,14 @@ public class FightTests
         Assert.False(first.activeSelf);
         Assert.False(second.activeSelf);
         Assert.Equal(-2, Counted);
+        other.GetComponent<HealthManager>().TakeDamage(100);
+        Engine.Run(18);
+        Assert.Same(pumkin, Play.Plant(0, 2, 1));
+        Assert.False(Play.Get<GameObject>(pumkin.GetComponent<Pumkin>(), "smokeFX").activeSelf);
+        GameObject next = Play.Zombie(3.15f, 1);
+        Engine.Run(0.1f);
+        Assert.Equal(0, Play.Health(next));
+        Assert.True(pumkin.transform.position.x > 2.5f);
     }
 
     [Fact]

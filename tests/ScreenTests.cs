@@ -187,6 +187,7 @@ public class ScreenTests
         Assert.Equal(4, DataManager.Instance.UnlockPlant);
         DataManager.Instance.UnlockPlant = 6;
         Assert.Equal(6, PlayerPrefs.GetInt("Plant"));
+        new GameObject("Data Manager").AddComponent<DataManager>();
         Engine.LoadScene(3);
         Engine.Tick(0.02f);
         Transform select = Play.Get<GameObject>(Play.Find<SelectPlantUI>(), "selectContent").transform;

@@ -77,6 +77,7 @@ namespace UnityEngine
         public static float Sin(float f) { return (float)Math.Sin(f); }
         public static float Cos(float f) { return (float)Math.Cos(f); }
         public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
+        public static float Log(float f, float p) { return (float)Math.Log(f, p); }
     }
 
     public static class Random
