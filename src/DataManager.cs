@@ -45,7 +45,6 @@ public class DataManager : Singleton<DataManager>
 
 	public void SelectPlantDone(int[] index)
 	{
-		plantIndex = new int[index.Length];
 		plantIndex = index;
 	}
 }

@@ -120,7 +120,6 @@ public class GameManager : MonoBehaviour
 		currentLevel = DataManager.Instance.currentLevel;
 		levelUnlocked = DataManager.Instance.UnlockLevel;
 		plantUnlocked = DataManager.Instance.UnlockPlant;
-		selectPlantIndex = new int[5];
 		selectPlantIndex = DataManager.Instance.plantIndex;
 		previewSprite = preview.GetComponent<SpriteRenderer>();
 		gameUI.ShowHelp();

@@ -54,7 +54,6 @@ public class GameUI : MonoBehaviour
 
     private void Awake()
     {
-        priceText = new Text[selectPanel.transform.childCount];
         plantIcon = new Image[selectPanel.transform.childCount];
         overlayCooldown = new Image[selectPanel.transform.childCount];
         // Texts come back in hierarchy order, so slot i's price is the i-th Text found under the

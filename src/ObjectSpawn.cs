@@ -123,7 +123,7 @@ public class ObjectSpawn : MonoBehaviour
             // zombieLeft drops on spawn, not on death, so with 10 zombies in total the slider
             // reads 0.7 after three spawns.
             zombieLeft--;
-            gameUI.UpdateZombieSlider((float)zombieLeft/(float)totalZombie);
+            gameUI.UpdateZombieSlider((float)zombieLeft/totalZombie);
             yield return new WaitForSeconds(levelStorageList.level[currentLevel].wave[currentWave].delaySpawnTime);
         }
     }
