@@ -56,7 +56,7 @@ public class Mussrom : MonoBehaviour
             // Death by damage also goes through Dead, so the tile is freed either way.
             healthManager.actionDead = Dead;
         }
-        growUpHashId = Animator.StringToHash("Grow Up");
+        growUpHashId = Animator.StringToHash(AnimatorHashString.growUp);
     }
 
     private void Dead()
@@ -98,7 +98,7 @@ public class Mussrom : MonoBehaviour
 
     private void OnTriggerExit2D(Collider2D collider)
     {
-        if (collider.tag == "Zombie")
+        if (collider.tag == TagManager.zombie)
         {
             if (Mathf.Abs(collider.transform.position.y - transform.position.y) < 0.1f)
             {
@@ -119,7 +119,7 @@ public class Mussrom : MonoBehaviour
 
     private void OnTriggerEnter2D(Collider2D collider)
     {
-        if (collider.tag == "Zombie")
+        if (collider.tag == TagManager.zombie)
         {
             if (Mathf.Abs(collider.transform.position.y - transform.position.y) < 0.1f)
             {

@@ -133,11 +133,11 @@ public class ObjectSpawn : MonoBehaviour
         // Lanes 0 to 4 map to per-lane sorting layers, and any other index gets Default.
         switch(position)
         {
-            case 0: return "Zombie Top";
-            case 1: return "Zombie Mid Top";
-            case 2: return "Zombie Mid";
-            case 3: return "Zombie Mid Bottom";
-            case 4: return "Zombie Bottom";
+            case 0: return SortingLayerManager.zombieTop;
+            case 1: return SortingLayerManager.zombieMidTop;
+            case 2: return SortingLayerManager.zombieMid;
+            case 3: return SortingLayerManager.zombieMidBottom;
+            case 4: return SortingLayerManager.zombieBottom;
             default: return "Default";
         }
     }

@@ -55,7 +55,7 @@ public class Peanut : MonoBehaviour
         {
             healthManager.actionDead = Dead;
         }
-        growUpHashId = Animator.StringToHash("Grow Up");
+        growUpHashId = Animator.StringToHash(AnimatorHashString.growUp);
     }
 
     private void Dead()
@@ -99,7 +99,7 @@ public class Peanut : MonoBehaviour
 
     private void OnTriggerExit2D(Collider2D collider)
     {
-        if (collider.tag == "Zombie")
+        if (collider.tag == TagManager.zombie)
         {
             // The y check keeps zombies in other rows from counting.
             if (Mathf.Abs(collider.transform.position.y - transform.position.y) < 0.1f)
@@ -120,7 +120,7 @@ public class Peanut : MonoBehaviour
 
     private void OnTriggerEnter2D(Collider2D collider)
     {
-        if (collider.tag == "Zombie")
+        if (collider.tag == TagManager.zombie)
         {
             if (Mathf.Abs(collider.transform.position.y - transform.position.y) < 0.1f)
             {

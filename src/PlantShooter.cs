@@ -46,7 +46,7 @@ public class PlantShooter : MonoBehaviour
         animator = GetComponent<Animator>();
         healthManager = GetComponent<HealthManager>();
         healthManager.actionDead = Dead;
-        attackHashId = Animator.StringToHash("Attack");
+        attackHashId = Animator.StringToHash(AnimatorHashString.attack);
     }
 
     private void OnEnable()

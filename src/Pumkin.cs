@@ -33,7 +33,7 @@ public class Pumkin : MonoBehaviour
     IEnumerator Run()
     {
         isRun = true;
-        animator.SetTrigger("Movement");
+        animator.SetTrigger(AnimatorHashString.movement);
         smokeFX.SetActive(true);
         while (isRun)
         {
@@ -44,7 +44,7 @@ public class Pumkin : MonoBehaviour
 
     private void OnTriggerEnter2D(Collider2D collider)
     {
-        if(collider.tag == "Zombie")
+        if(collider.tag == TagManager.zombie)
         {
             // Row match needs a vertical gap under 0.1. A zombie at y 1.05 counts for a pumpkin at
             // y 1.0; one at y 1.2 is ignored.
@@ -63,7 +63,7 @@ public class Pumkin : MonoBehaviour
             }            
         }
 
-        if(collider.tag == "LimitZone")
+        if(collider.tag == TagManager.limitZone)
         {
             SmartPool.Despawn(gameObject);
         }

@@ -27,7 +27,7 @@ public class Scarecrow : MonoBehaviour
         healthManager = GetComponent<HealthManager>();
         healthManager.actionDead = Dead;
         // Hashed once so that SetTrigger skips the string lookup on every attack.
-        attackHashId = Animator.StringToHash("Attack");
+        attackHashId = Animator.StringToHash(AnimatorHashString.attack);
     }
 
     private void OnEnable()

@@ -98,7 +98,7 @@ public class SelectPlantUI : MonoBehaviour
         for (int i = 0; i < animatorPlantPreview.Length; i++)
         {
             animatorPlantPreview[i] = deselectContent.transform.GetChild(i).GetComponent<Animator>();
-            animatorPlantPreview[i].SetInteger("Index", -1);
+            animatorPlantPreview[i].SetInteger(AnimatorHashString.index, -1);
         }
 
         // Wraps around the level's zombie list, so 3 zombies across 5 previews give entries 0, 1,
@@ -111,7 +111,7 @@ public class SelectPlantUI : MonoBehaviour
                 loadZombieIndex = 0;
             }
             animatorZombiePreview[i] = zombiePreviewContent.transform.GetChild(i).GetComponent<Animator>();
-            animatorZombiePreview[i].SetInteger("Index", levelList.level[currentLevel].zombie[loadZombieIndex].zombieID);
+            animatorZombiePreview[i].SetInteger(AnimatorHashString.index, levelList.level[currentLevel].zombie[loadZombieIndex].zombieID);
             loadZombieIndex++;
         }
 
@@ -166,7 +166,7 @@ public class SelectPlantUI : MonoBehaviour
     {
         HelpItem.SetActive(false);
         // Repeat picks and picks beyond five are ignored, though the select hint is still hidden.
-        if (!plantIndex.Contains(index) && plantIndex.Count < 5)
+        if (!plantIndex.Contains(index) && plantIndex.Count < Config.defaultPlantCount)
         {
             plantIndex.Add(index);
             // Fills the first empty slot. Picks 3, 0, 4 give [3, 0, 4, -1, -1], and after slot 1
@@ -186,7 +186,7 @@ public class SelectPlantUI : MonoBehaviour
 
             // Count equals 5 only on the pick that completes the set, so the play button and panel
             // toggle once.
-            if(plantIndex.Count == 5)
+            if(plantIndex.Count == Config.defaultPlantCount)
             {
                 playButton.SetActive(true);
                 PanelPlantItem.GetComponent<Animator>().SetBool("hiden", true);
@@ -213,7 +213,7 @@ public class SelectPlantUI : MonoBehaviour
 
             // Checked before the removal, so only dropping out of a full set hides the play button
             // again.
-            if (plantIndex.Count == 5)
+            if (plantIndex.Count == Config.defaultPlantCount)
             {
                 playButton.SetActive(false);
                 PanelPlantItem.GetComponent<Animator>().SetBool("hiden", false);
@@ -221,8 +221,8 @@ public class SelectPlantUI : MonoBehaviour
 
             imageSelect[plantSelect[index]].color = deselectColor;
 
-            animatorPlantPreview[index].SetTrigger("Deselect");
-            animatorPlantPreview[index].SetInteger("Index", -1);
+            animatorPlantPreview[index].SetTrigger(AnimatorHashString.deselect);
+            animatorPlantPreview[index].SetInteger(AnimatorHashString.index, -1);
 
             plantIndex.Remove(plantSelect[index]);
             plantSelect[index] = -1;
@@ -233,11 +233,11 @@ public class SelectPlantUI : MonoBehaviour
     {
         for (int i = 0; i < animatorPlantPreview.Length; i++)
         {
-            if(animatorPlantPreview[i].GetInteger("Index") == -1)
+            if(animatorPlantPreview[i].GetInteger(AnimatorHashString.index) == -1)
             {
                 // Plant index i is stored as i + 1, so plant 0 shows as 1, and -1 marks a free
                 // preview.
-                animatorPlantPreview[i].SetInteger("Index", index + 1);
+                animatorPlantPreview[i].SetInteger(AnimatorHashString.index, index + 1);
                 break;
             }
         }

@@ -32,7 +32,7 @@ public class StraightProjectile : MonoBehaviour
     }
     void OnTriggerEnter2D(Collider2D collider)
     {
-        if(collider.tag == "Zombie" && CheckZombiePosition(collider.transform.position))
+        if(collider.tag == TagManager.zombie && CheckZombiePosition(collider.transform.position))
         {
             HealthManager zombieHealthManager = collider.gameObject.GetComponent<HealthManager>();
             if(zombieHealthManager != null)
@@ -54,7 +54,7 @@ public class StraightProjectile : MonoBehaviour
             SmartPool.Despawn(this.gameObject);
         }
 
-        if(collider.tag == "LimitZone")
+        if(collider.tag == TagManager.limitZone)
         {
             SmartPool.Despawn(this.gameObject);
         }        

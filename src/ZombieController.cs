@@ -73,7 +73,7 @@ public class ZombieController : MonoBehaviour
         isAlive = false;
         // With the collider off, no more trigger hits arrive while the death animation plays.
         zombieCollider.enabled = false;
-        animator.SetTrigger("Death");
+        animator.SetTrigger(AnimatorHashString.death);
     }
 
     void DespawnSelf()
@@ -119,13 +119,13 @@ public class ZombieController : MonoBehaviour
 
     void OnTriggerEnter2D(Collider2D collider)
     {
-        if(collider.tag == "Plant" && CheckPlantPosition(collider.gameObject) && currentState != State.Attack && currentState != State.Stun)
+        if(collider.tag == TagManager.plant && CheckPlantPosition(collider.gameObject) && currentState != State.Attack && currentState != State.Stun)
         {
             currentState = State.Attack;
             AnimatorSwitchState(true, false);
         }
 
-        if(collider.tag == "Brain")
+        if(collider.tag == TagManager.brain)
         {
             GameManager.Instance.Loser();
         }
@@ -133,7 +133,7 @@ public class ZombieController : MonoBehaviour
 
     void OnTriggerExit2D(Collider2D collider)
     {
-        if(collider.tag == "LimitZone")
+        if(collider.tag == TagManager.limitZone)
         {
             gameObject.layer = zombieLayer;
         }
@@ -210,8 +210,8 @@ public class ZombieController : MonoBehaviour
 
     void AnimatorSwitchState(bool attack, bool movement)
     {
-        animator.SetBool("Attack", attack);
-        animator.SetBool("Movement", movement);
+        animator.SetBool(AnimatorHashString.attack, attack);
+        animator.SetBool(AnimatorHashString.movement, movement);
     }
 
     public enum State
