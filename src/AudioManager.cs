@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class AudioManager : MonoBehaviour
 {
-	#region Sigleton Pattern
+	#region Singleton Pattern
 	private static AudioManager instance = null;
 	public static AudioManager Instance { get { return instance; } }
 	#endregion

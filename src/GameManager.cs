@@ -216,7 +216,7 @@ public class GameManager : MonoBehaviour
 		DragPreview();
 		preview.SetActive(true);
 		AudioManager.Instance.PlaySelectSound();
-		gameUI.getHelpUI();
+		gameUI.ShowDragHelp();
 	}
 	
 	public void SelectShovel()

@@ -126,7 +126,7 @@ public class GameUI : MonoBehaviour
         }
     }
 
-    public void getHelpUI()
+    public void ShowDragHelp()
     {
         HelpItem.GetComponent<Animator>().SetTrigger("drag");
     }

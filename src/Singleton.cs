@@ -8,7 +8,7 @@ using UnityEngine;
 public class Singleton<T>: MonoBehaviour where T : MonoBehaviour
 {
     private static T instance;
-    private static object deadLock = new object();
+    private static object instanceLock = new object();
     private static bool applicationIsQuitting = false;
     public static T Instance
     {
@@ -19,7 +19,7 @@ public class Singleton<T>: MonoBehaviour where T : MonoBehaviour
                 return null;
             }
 
-            lock (deadLock)
+            lock (instanceLock)
             {
                 if(instance == null)
                 {

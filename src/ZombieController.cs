@@ -143,10 +143,10 @@ public class ZombieController : MonoBehaviour
     {
         // A plant counts only if it is left of the zombie and in its row. A zombie at (5, 2)
         // accepts a plant at (4, 2.05) but not one at (6, 2).
-        bool positionRule1 = plant.transform.position.x < transform.position.x;
-        bool positionRule2 = Mathf.Abs(plant.transform.position.y - transform.position.y) < 0.1f;
+        bool isLeftOfZombie = plant.transform.position.x < transform.position.x;
+        bool isInRow = Mathf.Abs(plant.transform.position.y - transform.position.y) < 0.1f;
 
-        if (positionRule1 && positionRule2)
+        if (isLeftOfZombie && isInRow)
         {
             return true;
         }
