@@ -1,4 +1,4 @@
-// Jobs 14 to 21: the fight in the loaded level, and the rules under it.
+// The fight in the loaded level, and the rules under it.
 using System.Linq;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// Jobs 9 to 13, 22 and 23: the level's setup, planting, shovel, rice, waves, the end and the gift.
+// The level's setup, planting, shovel, rice, waves, the end and the gift.
 using System.Linq;
 using GoogleMobileAds.Api;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Job 24: the pool and self-despawning effects.
+// The pool and self-despawning effects.
 using UnityEngine;
 using Xunit;
 

@@ -1,4 +1,4 @@
-// Jobs 1 to 8: the screens, each from its scene and the handlers the scene wires.
+// The screens, each from its scene and the handlers the scene wires.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
