@@ -1,7 +1,7 @@
 namespace GoogleMobileAds.Api
 {
     /// <summary>
-    /// AdPosition specifies where an BannerAd is placed within your appâ€™s view.
+    /// AdPosition specifies where an BannerAd is placed within your app's view.
     /// </summary>
     public enum AdPosition
     {
